@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/**
+ * ========================================================
+ * 类功能：StoneDoorState类
+ * 创建日期：2016/07/08
+ * 
+ */
+public enum StoneDoorState
+{
+    /// <summary>
+    /// Closed is 0, so an unassigned StoneDoorState reads as closed.
+    /// </summary>
+    Closed,//门关着状态
+    Opening,//从关-->开过程中
+    Opened,//开着状态
+}
