@@ -125,7 +125,7 @@ public class MainUI : MonoBehaviour {
 	}
 
 	void SDKInit(){
-
+		SDK.InitSDK ();
 	}
 
 	// Update is called once per frame

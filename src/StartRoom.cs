@@ -2,17 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-/// <summary>
-/// Saved as an int in PlayerPrefs, so the order of these values must not change.
-/// </summary>
-public enum StartRoomState {
-    GameStart,
-    GameGuide,
-    GamePlay,
-    // 小动画
-    GameEnding,
-    GameEnd,
-}
 public class StartRoom : MonoBehaviour {
     [HideInInspector]
     public StartRoomState state;

@@ -25,7 +25,7 @@ public class StoneDoor : AutoDevice
         hero = FindObjectOfType<Hero>();
         // A door opened earlier is reopened on load without playing the sound again or taking
         // control from the hero.
-        bool hasOpened = param.openedDoorList.Contains(gameObject.name);
+        bool hasOpened = bindRoomInfo.openedDoorList.Contains(gameObject.name);
         if (hasOpened ){
             OpenDoor();
         }
@@ -128,7 +128,7 @@ public class StoneDoor : AutoDevice
     {
         base.Update();
         // Only the door in the room the player is in checks whether to open.
-        if(UserInfo.getIns().GetCurrentRoomId()!=param.roomId){
+        if(UserInfo.getIns().GetCurrentRoomId()!=bindRoomInfo.roomId){
             return;
         }
 
@@ -152,8 +152,8 @@ public class StoneDoor : AutoDevice
                         }
                         );
                 // The name is recorded before saving, so a reload finds the door open.
-                param.openedDoorList.Add(gameObject.name);
-                UserInfo.getIns().UpdateRoomInfo(param);
+                bindRoomInfo.openedDoorList.Add(gameObject.name);
+                UserInfo.getIns().UpdateRoomInfo(bindRoomInfo);
                 AudioCtrl.Ins.PlayEffect(AudioVar.Ins.itemStoneDoor, AudioVar.Ins.itemStoneDoorVol);
             }
         }
