@@ -140,11 +140,7 @@ namespace UnityEngine.EventSystems
 	{
 		static bool Send<T>(GameObject go, System.Action<T, PointerEventData> call) where T : class
 		{
-			if (go == null || !go.activeInHierarchy)
-			{
-				Debug.LogWarning("PointerInput: " + (go == null ? "no object" : go.name + " is not active"));
-				return false;
-			}
+			if (go == null || !go.activeInHierarchy) return false;
 			var data = new PointerEventData { pointerPress = go };
 			for (var t = go.transform; t != null; t = t.parent)
 			{

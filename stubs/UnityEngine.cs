@@ -393,7 +393,7 @@ namespace UnityEngine
 				{
 					foreach (var b in g.components.OfType<Behaviour>().ToList())
 					{
-						if (b.enabled) Host.Call(b, "OnDisable");
+						if (b.enabled && b.awoken) Host.Call(b, "OnDisable");
 					}
 				}
 			}
@@ -403,7 +403,7 @@ namespace UnityEngine
 		{
 			foreach (var root in Host.roots.ToList())
 			{
-				if (!root.activeInHierarchy) continue;
+				if (!root.selfActive) continue;
 				if (name.Contains('/'))
 				{
 					var parts = name.Split('/', 2);
@@ -412,7 +412,7 @@ namespace UnityEngine
 					if (t != null && t.go.activeInHierarchy) return t.go;
 					continue;
 				}
-				var found = Host.Subtree(root).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+				var found = Host.Subtree(root, false).FirstOrDefault(g => g.name == name);
 				if (found != null) return found;
 			}
 			return null;
@@ -437,8 +437,9 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+		/// <summary>Searches this object and the children that are active below it (all of them with includeInactive).</summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-			Host.Subtree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+			Host.Subtree(this, includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
 		public T GetComponentInParent<T>()
 		{
 			for (var t = tr; t != null; t = t.parentTr)
@@ -476,7 +477,7 @@ namespace UnityEngine
 				if (on == value) return;
 				on = value;
 				if (!go.activeInHierarchy) return;
-				if (value) Host.Wake(go); else Host.Call(this, "OnDisable");
+				if (value) Host.Wake(go); else if (awoken) Host.Call(this, "OnDisable");
 			}
 		}
 		public bool isActiveAndEnabled => on && go.activeInHierarchy;
@@ -888,7 +889,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Empties the scene and the clock, keys, tweens and saved preferences, for a fresh start.</summary>
-		public static void Reset(string dataPath)
+		public static void Reset(string dataPath, bool clearData)
 		{
 			foreach (var g in roots.ToList()) Kill(g);
 			roots.Clear();
@@ -901,7 +902,7 @@ namespace UnityEngine
 			fixedTime = 0;
 			pendingScene = null;
 			DataPath = dataPath;
-			if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+			if (clearData && Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
 			Directory.CreateDirectory(dataPath);
 			PlayerPrefs.Reload();
 			OpenedUrls.Clear();
@@ -1024,19 +1025,21 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<GameObject> Subtree(GameObject g)
+		internal static IEnumerable<GameObject> Subtree(GameObject g, bool includeInactive = true)
 		{
 			yield return g;
 			foreach (var c in g.tr.children.ToList())
 			{
-				foreach (var d in Subtree(c.go)) yield return d;
+				if (!includeInactive && !c.go.selfActive) continue;
+				foreach (var d in Subtree(c.go, includeInactive)) yield return d;
 			}
 		}
 
-		static IEnumerable<Behaviour> Behaviours() => roots.ToList().SelectMany(Subtree).Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>().ToList());
+		static IEnumerable<Behaviour> Behaviours() => Live<Behaviour>();
 
 		/// <summary>Components of live, active objects in the scene, in hierarchy order.</summary>
-		internal static IEnumerable<T> Live<T>() => roots.ToList().SelectMany(Subtree).Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>().ToList());
+		internal static IEnumerable<T> Live<T>() =>
+			roots.Where(r => r.selfActive).ToList().SelectMany(r => Subtree(r, false)).SelectMany(g => g.components.OfType<T>().ToList());
 
 		static void CallAll(string method)
 		{
@@ -1136,6 +1139,7 @@ namespace UnityEngine
 				if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
 			}
 			foreach (var g in Subtree(copy)) g.isAsset = buildingAsset;
+			copy.name = srcGo.name + "(Clone)";
 			copy.tr.localPosition = srcGo.tr.localPosition;
 			copy.tr.localRotation = srcGo.tr.localRotation;
 			copy.tr.localScale = srcGo.tr.localScale;
