@@ -1182,7 +1182,7 @@ namespace UnityEngine
 			{
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false) || typeof(Component).Assembly == t.Assembly;
+					bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false) || typeof(Component).Assembly == t.Assembly;
 					bool listeners = false;
 					for (var ft = f.FieldType; ft != null; ft = ft.BaseType) listeners |= ft.Namespace == "UnityEngine.Events";
 					if (serialized && !listeners && !f.IsInitOnly && !f.IsLiteral) f.SetValue(dst, CopyValue(f.GetValue(src), map));
@@ -1212,7 +1212,7 @@ namespace UnityEngine
 				for (int i = 0; i < arr.Length; i++) copy.SetValue(CopyValue(arr.GetValue(i), map), i);
 				return copy;
 			}
-			if (v.GetType().IsSerializable)
+			if (v.GetType().IsDefined(typeof(SerializableAttribute), false))
 			{
 				var copy = Activator.CreateInstance(v.GetType());
 				foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
