@@ -53,7 +53,7 @@ public static class Placeholders
 		Host.RegisterAsset("Prefabs/Rooms/room2", () => Room(2, 1, new[] { 1, 3 }, GuideRoom));
 		Host.RegisterAsset("Prefabs/Rooms/room3", () => Room(3, 2, new[] { 2, 4 }, ChestRoom));
 		Host.RegisterAsset("Prefabs/Rooms/room4", () => Room(4, 3, new[] { 3, 5 }, TrapRoom));
-		Host.RegisterAsset("Prefabs/Rooms/room5", () => Room(5, 4, new[] { 4 }, DoorRoom));
+		Host.RegisterAsset("Prefabs/Rooms/room5", () => Room(5, 4, new[] { 4 }, DoorRoom, 2));
 		Host.RegisterAsset("Prefabs/Rooms/room81", () => Room(81, -1, new[] { 1 }, MuralRoom));
 		Host.RegisterAsset("Prefabs/RoomsX/room1002", () => Room(1002, 1, new[] { 1, 3 }, null));
 	}
@@ -381,15 +381,17 @@ public static class Placeholders
 
 	// ---- rooms: one screen (11.36 x 6.4) each, a floor on the Ground layer, a torch, and what each room holds ----
 
-	static GameObject Room(int id, int posX, int[] links, Action<Transform> fill)
+	static GameObject Room(int id, int posX, int[] links, Action<Transform> fill, int cells = 1)
 	{
 		var g = new GameObject("room" + id, typeof(Room));
 		var room = g.GetComponent<Room>();
 		room.posX = posX;
 		room.linkRoom1 = links.ElementAtOrDefault(0);
 		room.linkRoom2 = links.ElementAtOrDefault(1);
-		Make<SpriteRenderer>(g.transform, "bg_img").sprite = Sprite.Blank("bg", global::Room.SCENE_WIDTH, global::Room.SCENE_HEIGHT);
-		Solid(g.transform, "ground", 0, -3f, global::Room.SCENE_WIDTH, 0.4f);
+		float width = global::Room.SCENE_WIDTH * cells;
+		At(Make<SpriteRenderer>(g.transform, "bg_img").gameObject, (cells - 1) * global::Room.SCENE_WIDTH / 2, 0);
+		g.transform.Find("bg_img").GetComponent<SpriteRenderer>().sprite = Sprite.Blank("bg", width, global::Room.SCENE_HEIGHT);
+		Solid(g.transform, "ground", (cells - 1) * global::Room.SCENE_WIDTH / 2, -3f, width, 0.4f);
 		Torch(g.transform, id == 1 ? 4.2f : 2.5f);
 		fill?.Invoke(g.transform);
 		return g;

@@ -333,10 +333,10 @@ public class Hero : MonoBehaviour
         Umeng.Analytics.Event("Hero_Game_Over", eventDict2);
 
         Sequence sequence = DG.Tweening.DOTween.Sequence();
-        // The game-over popup waits two seconds so the death animation and sound can play first.
+        // The relive popup waits two seconds so the death animation and sound can play first.
         sequence.AppendInterval(2f).AppendCallback(() =>
         {
-            PopupGameOver.Show(ReadArchive);
+            PopupRelive.Show(ReliveCallback);
         });
     }
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -40,11 +41,12 @@ public static class Play
 	}
 
 	/// <summary>The game page in the given saved room, past the opening (the start room state set to GamePlay).</summary>
-	public static Hero InGame(int room = 1, float seconds = 2)
+	public static Hero InGame(int room = 1, float seconds = 2, System.Action setup = null)
 	{
 		Fresh();
 		PlayerPrefs.SetInt(StartRoom.Key_StartRoomState, (int)StartRoomState.GamePlay);
 		UserInfo.getIns().ArchiveRoomIdChange(room, true);
+		setup?.Invoke();
 		Host.LoadScene("MainScene");
 		Host.Run(2);
 		Click("CanvasNode/UICanvas/Button_start");
@@ -60,6 +62,21 @@ public static class Play
 		Host.Frame();
 		Host.KeyUp(key);
 		Host.Frame();
+	}
+
+	public static int[] Rooms() => Object.FindObjectsOfType<Room>().Select(r => r.m_info.roomId).OrderBy(id => id).ToArray();
+
+	public static int CurrentRoom() => UserInfo.getIns().GetCurrentRoomId();
+
+	/// <summary>Runs frames until the condition holds, at most the given seconds; returns whether it held.</summary>
+	public static bool Until(System.Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds; t += 1 / 60f)
+		{
+			if (condition()) return true;
+			Host.Frame();
+		}
+		return condition();
 	}
 
 	public static string Text(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
