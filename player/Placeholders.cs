@@ -446,6 +446,7 @@ public static class Placeholders
 	{
 		Chest(room, "chest_key", -3, "Props.Key");
 		Chest(room, "chest_map", -1, "Props.Map").mapRooms.AddRange(new[] { 9, 10 });
+		Chest(room, "chest_skill", 1, "Props.DoubleJump");
 		var door = Solid(room, "door", 4.5f, -1.3f, 0.5f, 3f, "Default");
 		door.AddComponent<Animator>();
 		door.AddComponent<Door>();

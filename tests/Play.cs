@@ -79,5 +79,16 @@ public static class Play
 		return condition();
 	}
 
+	/// <summary>The texts of the toasts under the canvas, those already shown first.</summary>
+	public static string[] Toasts() => Object.FindObjectOfType<Canvas>().transform.Cast<Transform>()
+		.Where(t => t.name.StartsWith("Toast")).OrderBy(t => !t.gameObject.activeSelf).Select(t => t.Find("text").GetComponent<UnityEngine.UI.Text>().text).ToArray();
+
+	/// <summary>Puts the hero at a point of a room, standing on its floor.</summary>
+	public static void Stand(Hero hero, int room, float x)
+	{
+		var r = Object.FindObjectsOfType<Room>().Single(o => o.m_info.roomId == room);
+		hero.transform.position = new Vector3(r.transform.position.x + x, -2.3f);
+	}
+
 	public static string Text(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 }
