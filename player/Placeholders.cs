@@ -501,7 +501,7 @@ public static class Placeholders
 		move.min = -2; move.max = 2; move.speed = 1;
 
 		var stones = Child(room, "stones", typeof(StoneMange)).transform;
-		At(stones.gameObject, 1, 2.5f);
+		At(stones.gameObject, 4.5f, 2.5f);
 		var stone = Child(stones, "stone", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Stone));
 		stone.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
 		stone.layer = LayerMask.NameToLayer("Hurt");
