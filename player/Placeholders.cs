@@ -287,8 +287,9 @@ public static class Placeholders
 
 	static GameObject PopupPictureShare()
 	{
-		var g = Popup<PopupPictureShare>("image/closeBtn");
+		var g = new GameObject("PopupPictureShare", typeof(PopupPictureShare));
 		var image = Child(g.transform, "image", typeof(Animator)).transform;
+		Btn(image, "closeBtn");
 		for (int i = 1; i <= global::PopupMap.pictureRoomId.Length; i++) Make<Image>(image, "bihua" + i);
 		Make<Text>(image, "Text_info");
 		Make<Image>(image, "Button_share");

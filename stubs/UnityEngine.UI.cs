@@ -146,7 +146,11 @@ namespace UnityEngine.EventSystems
 			{
 				var handlers = t.gameObject.GetComponents<T>().Where(h => (h as Behaviour).enabled).ToList();
 				if (handlers.Count == 0) continue;
-				foreach (var h in handlers) call(h, data);
+				foreach (var h in handlers)
+				{
+					try { call(h, data); }
+					catch (System.Exception e) { Debug.LogException(e); }
+				}
 				return true;
 			}
 			return false;

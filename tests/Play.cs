@@ -28,6 +28,7 @@ public static class Play
 		UnityEngine.Advertisements.Advertisement.answer = UnityEngine.Advertisements.ShowResult.Failed;
 		UnityEngine.SocialPlatforms.LocalUser.signInAnswer = false;
 		AndroidActivity.calls.Clear();
+		UnityEngine.Advertisements.Advertisement.requests.Clear();
 		AndroidActivity.sysVersion = 0;
 		Host.SystemLanguage = SystemLanguage.English;
 	}
@@ -44,6 +45,7 @@ public static class Play
 	public static Hero InGame(int room = 1, float seconds = 2, System.Action setup = null)
 	{
 		Fresh();
+		UserInfo.getIns().LoadData();
 		PlayerPrefs.SetInt(StartRoom.Key_StartRoomState, (int)StartRoomState.GamePlay);
 		UserInfo.getIns().ArchiveRoomIdChange(room, true);
 		setup?.Invoke();
