@@ -79,6 +79,14 @@ public static class Placeholders
 
 	public static T Make<T>(Transform parent, string path) where T : Component => Child(parent, path, typeof(T)).GetComponent<T>();
 	static Button Btn(Transform parent, string path) => Child(parent, path, typeof(Image), typeof(Button)).GetComponent<Button>();
+	/// <summary>A button with a label, its click wired to the method the inspector names.</summary>
+	static Text Labelled(Transform parent, string path, UnityEngine.Events.UnityAction onClick)
+	{
+		var button = Btn(parent, path);
+		button.onClick.AddListener(onClick);
+		return Make<Text>(button.transform, "Text");
+	}
+
 	static GameObject Off(GameObject g) { g.SetActive(false); return g; }
 	static Transform At(GameObject g, float x, float y) { g.transform.localPosition = new Vector3(x, y); return g.transform; }
 
@@ -109,28 +117,18 @@ public static class Placeholders
 		var quit = Make<QuitGamePage>(ui, "QuitGamePage");
 		quit._content = Off(Child(quit.transform, "content"));
 		quit._descript = Make<Text>(quit._content.transform, "descript");
-		var yes = Btn(quit._content.transform, "yes");
-		var no = Btn(quit._content.transform, "no");
-		quit._yes = Make<Text>(yes.transform, "Text");
-		quit._no = Make<Text>(no.transform, "Text");
-		yes.onClick.AddListener(quit.ClickYesBtn);
-		no.onClick.AddListener(quit.ClickNoBtn);
+		quit._yes = Labelled(quit._content.transform, "yes", quit.ClickYesBtn);
+		quit._no = Labelled(quit._content.transform, "no", quit.ClickNoBtn);
 
 		var perm = Make<PermissionUI>(ui, "PermissionUI");
 		perm._tipsOne = Off(Child(perm.transform, "tipsOne"));
 		perm._tipsTwo = Off(Child(perm.transform, "tipsTwo"));
 		perm._tipsOneDesc = Make<Text>(perm._tipsOne.transform, "desc");
-		var next = Btn(perm._tipsOne.transform, "nextBtn");
-		perm._tipsOnenextBtnLab = Make<Text>(next.transform, "Text");
-		next.onClick.AddListener(perm.ClickNext);
+		perm._tipsOnenextBtnLab = Labelled(perm._tipsOne.transform, "nextBtn", perm.ClickNext);
 		perm._tipsTwoTitle = Make<Text>(perm._tipsTwo.transform, "title");
 		perm._tipsTwoDesc = Make<Text>(perm._tipsTwo.transform, "desc");
-		var exit = Btn(perm._tipsTwo.transform, "exitBtn");
-		var settings = Btn(perm._tipsTwo.transform, "settingsBtn");
-		perm._tipsTwoExitLab = Make<Text>(exit.transform, "Text");
-		perm._tipsTwoSettings = Make<Text>(settings.transform, "Text");
-		exit.onClick.AddListener(perm.ClickExit);
-		settings.onClick.AddListener(perm.ClickSettings);
+		perm._tipsTwoExitLab = Labelled(perm._tipsTwo.transform, "exitBtn", perm.ClickExit);
+		perm._tipsTwoSettings = Labelled(perm._tipsTwo.transform, "settingsBtn", perm.ClickSettings);
 
 		var scene = new GameObject("scene");
 		Child(scene.transform, "logo_cn");
