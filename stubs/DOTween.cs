@@ -28,7 +28,6 @@ namespace DG.Tweening
 		internal float elapsed;
 		internal bool started, killed, ignoreTimeScale;
 		internal TweenCallback onComplete;
-		internal Sequence owner;
 
 		internal abstract float Duration { get; }
 		internal float Total => Duration * Math.Max(loops, 1);
@@ -42,8 +41,6 @@ namespace DG.Tweening
 			if (complete && !killed) Goto(Duration);
 			killed = true;
 		}
-
-		public bool IsActive() => !killed;
 
 		/// <summary>Moves the tween on by dt; returns false once it has completed.</summary>
 		internal bool Advance(float dt)
@@ -120,7 +117,7 @@ namespace DG.Tweening
 		}
 
 		readonly List<Item> items = new List<Item>();
-		float end, lastStart;
+		float end;
 
 		internal Sequence() => DOTween.active.Add(this);
 
@@ -131,8 +128,6 @@ namespace DG.Tweening
 			if (tween != null)
 			{
 				DOTween.active.Remove(tween);
-				tween.owner = this;
-				lastStart = at;
 				end = Math.Max(end, at + tween.Total);
 			}
 			else
@@ -144,7 +139,6 @@ namespace DG.Tweening
 
 		internal void Extend(float interval) => end += interval;
 		internal float End => end;
-		internal float LastStart => lastStart;
 
 		internal override void Goto(float position)
 		{
@@ -249,8 +243,6 @@ namespace DG.Tweening
 		public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 		public static Sequence Append(this Sequence s, Tween t) { s.Add(s.End, t, null); return s; }
-		public static Sequence Join(this Sequence s, Tween t) { s.Add(s.LastStart, t, null); return s; }
-		public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s.Add(atPosition, t, null); return s; }
 		public static Sequence AppendInterval(this Sequence s, float interval) { s.Extend(interval); return s; }
 		public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.Add(s.End, null, callback); return s; }
 	}

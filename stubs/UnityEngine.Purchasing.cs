@@ -23,10 +23,7 @@ namespace UnityEngine.Purchasing
 		public Product WithID(string id) => null;
 	}
 
-	public class PurchaseEventArgs
-	{
-		public Product purchasedProduct;
-	}
+	public class PurchaseEventArgs { }
 
 	public interface IExtensionProvider { }
 

@@ -17,7 +17,6 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
 	}
 
 	public class Text : Graphic
@@ -42,7 +41,6 @@ namespace UnityEngine.UI
 
 	public class Selectable : Behaviour
 	{
-		public bool interactable = true;
 		public SpriteState spriteState;
 	}
 
@@ -53,7 +51,7 @@ namespace UnityEngine.UI
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (interactable) onClick.Invoke();
+			onClick.Invoke();
 		}
 	}
 
@@ -85,7 +83,7 @@ namespace UnityEngine.UI
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (interactable) isOn = !isOn;
+			isOn = !isOn;
 		}
 	}
 }
@@ -101,10 +99,7 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData { }
 
-	public class PointerEventData : BaseEventData
-	{
-		public GameObject pointerPress;
-	}
+	public class PointerEventData : BaseEventData { }
 
 	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4 }
 
@@ -141,7 +136,7 @@ namespace UnityEngine.EventSystems
 		static bool Send<T>(GameObject go, System.Action<T, PointerEventData> call) where T : class
 		{
 			if (go == null || !go.activeInHierarchy) return false;
-			var data = new PointerEventData { pointerPress = go };
+			var data = new PointerEventData();
 			for (var t = go.transform; t != null; t = t.parent)
 			{
 				var handlers = t.gameObject.GetComponents<T>().Where(h => (h as Behaviour).enabled).ToList();

@@ -149,7 +149,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int i) => Math.Abs(i);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
@@ -221,19 +220,15 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static int frameCount { get; internal set; }
 	}
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 1136;
-		public static int height { get; private set; } = 640;
-		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+		public static int width => 1136;
+		public static int height => 640;
 	}
 
 	public static class Application
@@ -258,11 +253,10 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> nextDown = new HashSet<KeyCode>(), nextUp = new HashSet<KeyCode>();
 		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
 		public static bool GetKeyUp(KeyCode k) => up.Contains(k);
-		public static bool GetKey(KeyCode k) => held.Contains(k);
 	}
 
 	/// <summary>Ints and strings kept in PlayerPrefs.json under persistentDataPath, written on Save.</summary>
@@ -490,7 +484,6 @@ namespace UnityEngine
 			Host.invokes.Add(new Host.Invocation { target = this, method = methodName, due = Time.time + time, rate = repeatRate });
 		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.target == (object)this);
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.target == (object)this && i.method == methodName);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -520,8 +513,6 @@ namespace UnityEngine
 		}
 
 		public Transform root => parentTr == null ? this : parentTr.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public Vector3 lossyScale => parentTr == null ? localScale : Vector3.Scale(parentTr.lossyScale, localScale);
@@ -631,8 +622,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public float length;
-		internal string state;
-		public bool IsName(string name) => state == name;
 	}
 
 	/// <summary>Keeps the state the code plays and the triggers it sets; lengths come from the placeholder.</summary>
@@ -644,7 +633,7 @@ namespace UnityEngine
 		public void Play(string stateName) => state = stateName;
 		public void SetTrigger(string name) => triggers.Add(name);
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-			new AnimatorStateInfo { state = state, length = lengths.TryGetValue(state, out var l) ? l : 1f };
+			new AnimatorStateInfo { length = lengths.TryGetValue(state, out var l) ? l : 1f };
 	}
 
 	public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
@@ -711,9 +700,7 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
 		public GameObject gameObject => collider.gameObject;
-		public Rigidbody2D rigidbody => collider.attachedRigidbody;
 	}
 
 	public static class LayerMask
@@ -801,8 +788,8 @@ namespace UnityEngine
 			}
 			else
 			{
-				Host.SendTo(p.a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = p.b, otherCollider = p.a });
-				Host.SendTo(p.b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = p.a, otherCollider = p.b });
+				Host.SendTo(p.a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = p.b });
+				Host.SendTo(p.b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = p.a });
 			}
 		}
 	}
@@ -897,8 +884,8 @@ namespace UnityEngine
 			invokes.Clear();
 			Physics2D.Reset();
 			DG.Tweening.DOTween.Clear();
-			Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); Input.nextDown.Clear(); Input.nextUp.Clear();
-			Time.timeScale = 1; Time.time = 0; Time.unscaledTime = 0; Time.frameCount = 0;
+			Input.down.Clear(); Input.up.Clear(); Input.nextDown.Clear(); Input.nextUp.Clear();
+			Time.timeScale = 1; Time.time = 0;
 			fixedTime = 0;
 			pendingScene = null;
 			DataPath = dataPath;
@@ -939,8 +926,8 @@ namespace UnityEngine
 
 		internal static void RequestScene(string name) => pendingScene = name;
 
-		public static void KeyDown(KeyCode key) { Input.nextDown.Add(key); Input.held.Add(key); }
-		public static void KeyUp(KeyCode key) { Input.nextUp.Add(key); Input.held.Remove(key); }
+		public static void KeyDown(KeyCode key) => Input.nextDown.Add(key);
+		public static void KeyUp(KeyCode key) => Input.nextUp.Add(key);
 
 		/// <summary>Sends OnApplicationPause(paused) to every live script, as when the app goes to the background and back.</summary>
 		public static void Pause(bool paused) => Send("OnApplicationPause", paused);
@@ -954,9 +941,6 @@ namespace UnityEngine
 		/// <summary>One frame: Start, FixedUpdate and physics, Update, Invoke, tweens, LateUpdate, destroys, scene load.</summary>
 		public static void Frame(float dt = 1 / 60f)
 		{
-			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
-			Time.unscaledTime += dt;
 			float scaled = dt * Time.timeScale;
 			Time.deltaTime = scaled;
 			Time.time += scaled;
@@ -1232,7 +1216,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke()
 		{
 			foreach (var l in listeners.ToList()) l();
