@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 public static class Program
 {
 	const string Help = "commands: down|up|press KEY, click|touch|release PATH, frames N, wait SECONDS, " +
-		"send OBJECT METHOD [ARG], device VERSION, pause, resume, status, quit";
+		"send OBJECT METHOD [ARG], device VERSION, language NAME, pause, resume, status, quit";
 
 	static readonly Dictionary<Component, string> texts = new Dictionary<Component, string>();
 	static HashSet<string> shown = new HashSet<string>();
@@ -31,7 +31,6 @@ public static class Program
 		Console.WriteLine("data folder: " + data);
 		Console.WriteLine(Help);
 		Host.LoadScene("MainScene");
-		Step(1);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -69,6 +68,7 @@ public static class Program
 			case "frames": Step(int.Parse(w[1])); break;
 			case "wait": Step((int)Math.Round(float.Parse(w[1]) * 60)); break;
 			case "device": AndroidActivity.sysVersion = int.Parse(w[1]); break;
+			case "language": Host.SystemLanguage = Enum.Parse<SystemLanguage>(w[1], true); break;
 			case "pause": Host.Pause(true); Step(1); break;
 			case "resume": Host.Pause(false); Step(1); break;
 			case "status": lastStatus = ""; Report(); break;
