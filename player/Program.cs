@@ -34,7 +34,8 @@ public static class Program
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
-			var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			// A command and its argument, which may hold spaces (object names such as "image (1)").
+			var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0 || words[0].StartsWith("#")) continue;
 			Console.WriteLine("> " + line.Trim());
 			try
@@ -74,8 +75,9 @@ public static class Program
 			case "status": lastStatus = ""; Report(); break;
 			case "send":
 				// A message from the native side, as UnitySendMessage delivers it to an object by name.
-				var target = Find(w[1]);
-				var words = w[2].Split(' ', 2);
+				var words = w[1].Split(' ', 3);
+				var target = Find(words[0]);
+				words = words.Skip(1).ToArray();
 				foreach (var c in target?.GetComponents<MonoBehaviour>() ?? new MonoBehaviour[0])
 				{
 					if (words.Length > 1) Host.Call(c, words[0], words[1]); else Host.Call(c, words[0]);
