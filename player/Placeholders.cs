@@ -515,6 +515,7 @@ public static class Placeholders
 		Trigger(sw, "switch", -3, -2.3f, 0.6f, 1f, typeof(Animator), typeof(ControlDoorSwitch));
 		Solid(sw, "door/body", 0, -1.3f, 0.5f, 3f, "Default").AddComponent<Animator>();
 
+		Chest(room, "chest_teleport", -1, "Props.Teleport");
 		var door = Child(room, "stoneDoor", typeof(Animator), typeof(StoneDoor)).transform;
 		At(door.gameObject, 4, -1.3f);
 		At(Child(door, "ctrlPoint"), 0, 0);
