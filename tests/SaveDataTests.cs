@@ -32,3 +32,62 @@ public class SaveDataTests
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "RoomInfo.txt_Dis")));
 	}
 }
+
+public class SaveRulesTests
+{
+	[Fact]
+	public void CountsClampAndOnlyLossesSaveAtOnce()
+	{
+		Play.Fresh();
+		var user = UserInfo.getIns();
+		user.LoadData();
+		user.HPChange(-5);
+		Assert.Equal(0, user.GetHP());
+		user.HPChange(5);
+		Assert.Equal(3, user.GetHP());
+
+		user.TorchNumChange(5);
+		Assert.False(PlayerPrefs.HasKey("Key_Torch_Dis"));
+		user.TorchNumChange(-20);
+		Assert.Equal(0, PlayerPrefs.GetInt("Key_Torch_Dis", -1));
+		user.ReelNumChange(3, true);
+		Assert.Equal(5, PlayerPrefs.GetInt("Key_Reel_Dis"));
+
+		user.UpdateRoomInfo(new RoomInfo { roomId = 1003, torchLighted = true });
+		user.UpdateRoomInfo(new RoomInfo { roomId = 4, torchLighted = true });
+		Assert.Equal(2, user.GetLightedRoomNum());
+		Assert.Equal(2.4, PopupMap.MapPercentage());
+		Assert.Equal("", user.GetLanguage());
+		Assert.Equal("English", YUtil.Language);
+	}
+
+	[Fact]
+	public void DeleteClearsPreferencesRoomFileAndStartRoomState()
+	{
+		Play.Fresh();
+		var user = UserInfo.getIns();
+		user.LoadData();
+		user.KeyNumChange(1);
+		user.UpdateRoomInfo(new RoomInfo { roomId = 2, torchLighted = true });
+		user.SaveData();
+		PlayerPrefs.SetInt(StartRoom.Key_StartRoomState, (int)StartRoomState.GameEnd);
+		user.DeletData();
+		Assert.False(PlayerPrefs.HasKey("Key_Key_Dis") || PlayerPrefs.HasKey(StartRoom.Key_StartRoomState));
+		user.LoadData();
+		Assert.Null(user.GetRoomInfo(2));
+		Assert.Equal((10, 0), (user.GetTorchNum(), user.GetKeyNum()));
+	}
+
+	[Fact]
+	public void UtilityCallsIgnoreMissingTargets()
+	{
+		Play.Fresh();
+		YUtil.UpdateText(null, "Msg.GameSave");
+		Assert.Contains("Error: YUtil.UpdateText textTrans is null", Host.Logs);
+		Assert.Null(YUtil.setClickCallback(null, () => { }));
+		var image = Host.Build(() => new GameObject("icon", typeof(UnityEngine.UI.Image))).GetComponent<UnityEngine.UI.Image>();
+		Assert.False(YUtil.SetImageSprite(image, "Sprites/UI/Props.Nothing"));
+		Assert.True(YUtil.SetImageSprite(image, "Sprites/UI/Props.Key"));
+		Assert.Equal("Props.Key", image.sprite.name);
+	}
+}
