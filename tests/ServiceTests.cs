@@ -44,7 +44,8 @@ public class ServiceTests
 		Play.Menu();
 		for (int i = 0; i < 12; i++) AudioCtrl.Ins.PlayEffect("heroHurt");
 		Assert.Equal(10, Sources("heroHurt").Length);
-		Assert.Null(AudioCtrl.Ins.transform.Find("noSuchClip") == null ? null : "found");
+		AudioCtrl.Ins.PlayEffect("noSuchClip");
+		Assert.Null(AudioCtrl.Ins.transform.Find("noSuchClip"));
 		Host.Run(1.1f);
 		Assert.Empty(Sources("heroHurt"));
 
