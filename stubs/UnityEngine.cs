@@ -717,7 +717,8 @@ namespace UnityEngine
 	/// <summary>
 	/// Plain physics: bodies integrate velocity and gravity each fixed step, colliders are axis-aligned
 	/// boxes, and overlapping colliders get trigger and collision messages. The one response is that a
-	/// falling dynamic body stops on top of a solid collider that has no dynamic body, so it can stand.
+	/// falling dynamic body stops on top of a solid collider that has no dynamic body, so it can stand;
+	/// what it moves by then is the velocity its script sets each step.
 	/// </summary>
 	public static class Physics2D
 	{
@@ -757,7 +758,7 @@ namespace UnityEngine
 						if (Overlap(a, b, 0) && a.min.y + fallen >= b.max.y - Touch)
 						{
 							rb.position += new Vector2(0, b.max.y - a.min.y);
-							rb.velocity = new Vector2(rb.velocity.x, 0);
+							rb.velocity = Vector2.zero;
 						}
 					}
 				}
