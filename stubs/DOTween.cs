@@ -138,7 +138,6 @@ namespace DG.Tweening
 		}
 
 		internal void Extend(float interval) => end += interval;
-		internal float End => end;
 
 		internal override void Goto(float position)
 		{
@@ -242,9 +241,9 @@ namespace DG.Tweening
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
 		public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-		public static Sequence Append(this Sequence s, Tween t) { s.Add(s.End, t, null); return s; }
+		public static Sequence Append(this Sequence s, Tween t) { s.Add(s.Duration, t, null); return s; }
 		public static Sequence AppendInterval(this Sequence s, float interval) { s.Extend(interval); return s; }
-		public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.Add(s.End, null, callback); return s; }
+		public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s.Add(s.Duration, null, callback); return s; }
 	}
 
 	/// <summary>The DO... shortcuts that the game calls.</summary>
