@@ -275,9 +275,8 @@ public class AudioCtrl: MonoBehaviour
         {
             if (RoomBgAudioSource.gameObject)
             {
-                // This destroys the GameObject owning the shared JalranoPoint source, so later
-                // PlayRoomBg calls depend on that source still existing.
-                Destroy(RoomBgAudioSource.gameObject);
+                // Stop only: the source belongs to the shared JalranoPoint object, kept across scenes.
+                RoomBgAudioSource.Stop();
                 RoomBgAudioSource = null;
                 roomBgName = string.Empty;
             }

@@ -717,7 +717,8 @@ namespace UnityEngine
 	/// <summary>
 	/// Plain physics: bodies integrate velocity and gravity each fixed step, colliders are axis-aligned
 	/// boxes, and overlapping colliders get trigger and collision messages. The one response is that a
-	/// falling dynamic body stops on top of a solid collider that has no dynamic body, so it can stand;
+	/// dynamic body stops at a solid collider that has no dynamic body: on top of it when falling, so it
+	/// can stand, and at its side when it moves into it from beside, so a wall or a closed door blocks;
 	/// what it moves by then is the velocity its script sets each step.
 	/// </summary>
 	public static class Physics2D
@@ -759,6 +760,24 @@ namespace UnityEngine
 						{
 							rb.position += new Vector2(0, b.max.y - a.min.y);
 							rb.velocity = Vector2.zero;
+						}
+					}
+				}
+			}
+			foreach (var rb in bodies.Where(b => !b.isKinematic))
+			{
+				foreach (var mine in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == rb))
+				{
+					foreach (var wall in colliders.Where(c => !c.isTrigger && (c.attachedRigidbody == null || c.attachedRigidbody.isKinematic)))
+					{
+						// A wall stops a body that moved into it from beside; a top at the feet is ground.
+						Bounds a = mine.bounds, b = wall.bounds;
+						float moved = rb.position.x - rb.lastPosition.x, risen = rb.position.y - rb.lastPosition.y;
+						bool beside = a.min.y - risen < b.max.y - Touch && a.max.y - risen > b.min.y && (a.max.x - moved <= b.min.x + Touch || a.min.x - moved >= b.max.x - Touch);
+						if (Overlap(a, b, 0) && beside && b.max.y > a.min.y + Touch)
+						{
+							rb.position += new Vector2(moved > 0 ? b.min.x - a.max.x : b.max.x - a.min.x, 0);
+							rb.velocity = new Vector2(0, rb.velocity.y);
 						}
 					}
 				}

@@ -81,10 +81,11 @@ public class DeviceTests
 		var door = GameObject.Find("room3(Clone)/door");
 		Play.Stand(hero, 3, 3.8f);
 		Host.KeyDown(KeyCode.RightArrow);
-		Host.Run(0.5f);
+		Host.Run(1.5f);
 		Host.KeyUp(KeyCode.RightArrow);
 		Assert.Contains("You need a key to open this door", Play.Toasts());
 		Assert.False(door.GetComponent<BoxCollider2D>().isTrigger);
+		Assert.Equal(door.transform.position.x - 0.5f, hero.transform.position.x, 2);
 
 		UserInfo.getIns().KeyNumChange(1);
 		Play.Stand(hero, 3, 3.8f);
@@ -96,6 +97,9 @@ public class DeviceTests
 		Assert.Equal(0, UserInfo.getIns().GetKeyNum());
 		Assert.Contains("door", UserInfo.getIns().GetRoomInfo(3).openedDoorList);
 		Assert.Contains("The door opens", Play.Toasts());
+		Host.Run(2.5f);
+		Host.KeyDown(KeyCode.RightArrow);
+		Assert.True(Play.Until(() => Play.CurrentRoom() == 4, 3));
 	}
 
 	[Fact]

@@ -35,6 +35,7 @@ public class GameStartTests
 	{
 		var hero = Play.InGame(3, 0.5f, () =>
 		{
+			UserInfo.getIns().UpdateRoomInfo(new RoomInfo { roomId = 3, openedDoorList = { "door" } });
 			UserInfo.getIns().UpdateRoomInfo(new RoomInfo { roomId = 4, torchLighted = true });
 			UserInfo.getIns().SaveData();
 		});

@@ -126,6 +126,11 @@ public class PopupTests
 		Play.Click(M + "teleport_obj/adjust/bg/btn_teleport");
 		Assert.True(Play.Until(() => Play.CurrentRoom() == 5, 3.5f));
 		Assert.Contains(Umeng.Analytics.events, e => e.name == "Hero_Teleport" && e.fields["from"] == "room3" && e.fields["to"] == "room5");
+		Host.Run(0.5f);
+		Assert.True(JalranoPoint.Instance && JalranoPoint.Instance._audioSource.isPlaying);
+		Assert.Equal(JalranoPoint.Instance._bgm1, JalranoPoint.Instance._audioSource.clip);
+		Play.Press(KeyCode.Escape);
+		Assert.Single(Object.FindObjectOfType<Canvas>().transform.Cast<Transform>(), t => t.name == "PopupPause(Clone)");
 	}
 
 	[Fact]
