@@ -748,32 +748,22 @@ namespace UnityEngine
 				rb.position += rb.velocity * dt;
 			}
 			var colliders = Host.Live<Collider2D>().Where(c => c.enabled).ToList();
-			foreach (var rb in bodies.Where(b => !b.isKinematic && b.velocity.y <= 0))
-			{
-				foreach (var mine in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == rb))
-				{
-					foreach (var ground in colliders.Where(c => !c.isTrigger && (c.attachedRigidbody == null || c.attachedRigidbody.isKinematic)))
-					{
-						Bounds a = mine.bounds, b = ground.bounds;
-						float fallen = rb.lastPosition.y - rb.position.y;
-						if (Overlap(a, b, 0) && a.min.y + fallen >= b.max.y - Touch)
-						{
-							rb.position += new Vector2(0, b.max.y - a.min.y);
-							rb.velocity = Vector2.zero;
-						}
-					}
-				}
-			}
 			foreach (var rb in bodies.Where(b => !b.isKinematic))
 			{
 				foreach (var mine in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == rb))
 				{
-					foreach (var wall in colliders.Where(c => !c.isTrigger && (c.attachedRigidbody == null || c.attachedRigidbody.isKinematic)))
+					foreach (var solid in colliders.Where(c => !c.isTrigger && (c.attachedRigidbody == null || c.attachedRigidbody.isKinematic)))
 					{
+						Bounds a = mine.bounds, b = solid.bounds;
+						float fallen = rb.lastPosition.y - rb.position.y, moved = rb.position.x - rb.lastPosition.x;
+						if (rb.velocity.y <= 0 && Overlap(a, b, 0) && a.min.y + fallen >= b.max.y - Touch)
+						{
+							rb.position += new Vector2(0, b.max.y - a.min.y);
+							rb.velocity = Vector2.zero;
+							continue;
+						}
 						// A wall stops a body that moved into it from beside; a top at the feet is ground.
-						Bounds a = mine.bounds, b = wall.bounds;
-						float moved = rb.position.x - rb.lastPosition.x, risen = rb.position.y - rb.lastPosition.y;
-						bool beside = a.min.y - risen < b.max.y - Touch && a.max.y - risen > b.min.y && (a.max.x - moved <= b.min.x + Touch || a.min.x - moved >= b.max.x - Touch);
+						bool beside = a.min.y + fallen < b.max.y - Touch && a.max.y + fallen > b.min.y && (a.max.x - moved <= b.min.x + Touch || a.min.x - moved >= b.max.x - Touch);
 						if (Overlap(a, b, 0) && beside && b.max.y > a.min.y + Touch)
 						{
 							rb.position += new Vector2(moved > 0 ? b.min.x - a.max.x : b.max.x - a.min.x, 0);
