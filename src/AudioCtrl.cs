@@ -43,6 +43,11 @@ public class AudioCtrl: MonoBehaviour
     private string roomBgName = string.Empty; 
 
     /// <summary>
+    /// Sources that PauseAllAudio paused; ResumeAllAudio plays only these again.
+    /// </summary>
+    private List<AudioSource> pausedSources = new List<AudioSource>();
+
+    /// <summary>
     /// The first instance wins and survives scene loads; any later copy destroys itself so only one
     /// controller exists.
     /// </summary>
@@ -134,9 +139,10 @@ public class AudioCtrl: MonoBehaviour
             {
                 // The button-click source is skipped so the click still sounds while the game is
                 // paused.
-                if (audioSource[i].gameObject.name != AudioVar.Ins.btnClick)
+                if (audioSource[i].gameObject.name != AudioVar.Ins.btnClick && audioSource[i].isPlaying)
                 {
                     audioSource[i].Pause();
+                    pausedSources.Add(audioSource[i]);
                 }
             }
         }
@@ -149,12 +155,13 @@ public class AudioCtrl: MonoBehaviour
         {
             for (int i = 0; i < audioSource.Length; i++)
             {
-                if (audioSource[i].gameObject.name != AudioVar.Ins.btnClick)
+                if (audioSource[i].gameObject.name != AudioVar.Ins.btnClick && pausedSources.Contains(audioSource[i]))
                 {
                     audioSource[i].Play();
                 }
             }
         }
+        pausedSources.Clear();
     }
 
     public void MuteAduio(bool isMute)

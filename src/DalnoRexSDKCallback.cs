@@ -89,6 +89,8 @@ public class DalnoRexSDKCallback : MonoBehaviour {
         {
             currentActivity.Call(funcName, parm);
         }
+        currentActivity.Dispose();
+        unityPlayer.Dispose();
     }
 
     public int CallAndroidFuncGetReturn()
@@ -101,6 +103,8 @@ public class DalnoRexSDKCallback : MonoBehaviour {
         AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
         value = currentActivity.Call<int>("GetSysVersion");
+        currentActivity.Dispose();
+        unityPlayer.Dispose();
 
         return value;
     }

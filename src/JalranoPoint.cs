@@ -25,13 +25,18 @@ public class JalranoPoint : MonoBehaviour {
     private static JalranoPoint instance;
 
     /// <summary>
-    /// Unlike the other singletons, every new instance replaces the static reference, and none is
-    /// destroyed.
+    /// Every load of the home scene resets the page state; the first instance is kept across
+    /// scenes, and a later copy destroys itself so only one handles the back key.
     /// </summary>
     void Awake()
     {
         _currentState = PageState.HomePage;
 
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         instance = this;
         DontDestroyOnLoad(this);
     }

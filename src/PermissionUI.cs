@@ -283,7 +283,7 @@ public class PermissionUI : MonoBehaviour
 
             default:
                 _tipsTwoTitle.text = "Grant access";
-                _tipsTwoDesc.text = "Change permissions in your Device’s app settings. Give Hero\u00A0and\u00A0Castle access to create a game account for you.";
+                _tipsTwoDesc.text = "Without the permissions, you can not run the game. Click 'Confirm' to change the permissions and run the game.";
                 _tipsTwoExitLab.text = "Exit";
                 _tipsTwoSettings.text = "Confirm";
                 break;

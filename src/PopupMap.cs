@@ -159,10 +159,10 @@ public class PopupMap : Popup
 		int offsetNum = currentId > 1000 ? 1000 : 0;
 
 		// 时之森
-		if (currentId > 1000)
+		// The second area is drawn as a horizontal mirror of the first: x scale and x position
+		// are both negated, once only, as a reopen reuses the already mirrored map.
+		if (currentId > 1000 && mapInfo.Find("map").localScale.x > 0)
 		{
-			// The second area is drawn as a horizontal mirror of the first: x scale and x position
-			// are both negated.
 			Transform map = mapInfo.Find("map");
 			Vector3 tempScale = map.localScale;
 			tempScale.x *= -1;

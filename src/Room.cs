@@ -192,7 +192,7 @@ public class Room : MonoBehaviour
             int isPectureRoom = Array.IndexOf(PopupMap.pictureRoomId, realRommId);
             if (isPectureRoom != -1) {
                 AudioCtrl.Ins.PlayRoomBg(AudioVar.Ins.roomBg2, AudioVar.Ins.roomBg2Vol);
-            } else if (m_info.roomId >= 3) {
+            } else if (realRommId >= 3) {
                 AudioCtrl.Ins.PlayRoomBg(AudioVar.Ins.roomBg1, AudioVar.Ins.roomBg1Vol);
             }
         });

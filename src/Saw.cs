@@ -48,11 +48,10 @@ public class Saw : AutoDevice
         }
         transform.localPosition = temp;
 
-        // Only the z field of the quaternion is cleared, which equals zero rotation only while x
-        // and y are also 0.
-        var temp1 = transform.localRotation;
+        // The spin is about z only, so clearing the z angle resets the rotation.
+        var temp1 = transform.localEulerAngles;
         temp1.z = 0;
-        transform.localRotation = temp1;
+        transform.localEulerAngles = temp1;
     }
 
     //每帧更新
@@ -126,7 +125,7 @@ public class Saw : AutoDevice
                 // 逆时针旋转先转180度
                 var move3 = transform.DOLocalRotate(new Vector3(0, 0, 180), halftime).SetEase(Ease.Linear);
                 // 再转180度回到原来
-                var move4 = transform.DOLocalRotate(new Vector3(0, 0, 360), halftime).SetEase(Ease.Linear);
+                var move4 = transform.DOLocalRotate(new Vector3(0, 0, 360), halftime, RotateMode.FastBeyond360).SetEase(Ease.Linear);
 
                 Sequence seq1 = DOTween.Sequence();
                 seq1.id = gameObject;

@@ -44,9 +44,12 @@ public class Shake : MonoBehaviour
 
     public void shake(float time, float shakeAmount)
     {
+        // A shake still running keeps its rest position, not the displaced one.
+        if (!isShaking)
+        {
+            beginPos = m_transform.localPosition;
+        }
         isShaking = true;
-
-        beginPos = m_transform.localPosition;
         shakeDuration = time;
         this.shakeAmount = shakeAmount;
     }

@@ -33,6 +33,8 @@ public class ToastLong : MonoBehaviour {
         {
             Animator anim = popupObj.GetComponent<Animator>();
             anim.Play("popMsg_long2");
+            // Applies the new state now, so its length is read below and not the last one's.
+            anim.Update(0);
             float delayTime = anim.GetCurrentAnimatorStateInfo(0).length;
 
             Sequence seq = DOTween.Sequence();

@@ -124,7 +124,8 @@ public class Torch : MonoBehaviour
         AudioCtrl.Ins.PlayEffect(AudioVar.Ins.itemTorch, AudioVar.Ins.itemTorchVol);
 
 
-        StartRoom startRoom = gameObject.GetComponentInParent<StartRoom>();
+        // Searched from the parent: a search from this object, inactive now, finds nothing.
+        StartRoom startRoom = transform.parent.GetComponentInParent<StartRoom>();
         startRoom.HeroGetTorch();
     }
 

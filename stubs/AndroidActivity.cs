@@ -28,6 +28,9 @@ namespace UnityEngine
 		}
 
 		public T GetStatic<T>(string fieldName) where T : AndroidJavaObject => fieldName == "currentActivity" ? (T)new AndroidJavaObject() : null;
+
+		/// <summary>No native reference is held here, so there is nothing to release.</summary>
+		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

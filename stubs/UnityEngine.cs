@@ -434,8 +434,10 @@ namespace UnityEngine
 		/// <summary>Searches this object and the children that are active below it (all of them with includeInactive).</summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
 			Host.Subtree(this, includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
+		/// <summary>Searches this object and its parents; a search from an inactive object finds nothing.</summary>
 		public T GetComponentInParent<T>()
 		{
+			if (!activeInHierarchy) return default;
 			for (var t = tr; t != null; t = t.parentTr)
 			{
 				var c = t.go.GetComponent<T>();
@@ -631,6 +633,8 @@ namespace UnityEngine
 		public Dictionary<string, float> lengths = new Dictionary<string, float>();
 		public List<string> triggers = new List<string>();
 		public void Play(string stateName) => state = stateName;
+		/// <summary>Play already takes effect at once here, so there is nothing left to apply.</summary>
+		public void Update(float deltaTime) { }
 		public void SetTrigger(string name) => triggers.Add(name);
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
 			new AnimatorStateInfo { length = lengths.TryGetValue(state, out var l) ? l : 1f };

@@ -60,6 +60,13 @@ public class MenuTests
 		Play.Press(KeyCode.Escape);
 		Assert.True(Active("CanvasNode/UICanvas/PopupPause(Clone)"));
 		Assert.Equal(0, Time.timeScale);
+
+		// Back home, the reloaded menu's copy of the back-key handler does not pile up on the kept one.
+		Play.Click("CanvasNode/UICanvas/PopupPause(Clone)/Button_home");
+		Host.Run(1);
+		Host.Logs.Clear();
+		Play.Press(KeyCode.Escape);
+		Assert.Single(Host.Logs, l => l == "Pop confirm quit page");
 	}
 
 	[Fact]

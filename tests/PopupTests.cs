@@ -37,7 +37,7 @@ public class PopupTests
 	[Fact]
 	public void PausePopupStopsTimeAndAudioAndItsButtonsLeadOn()
 	{
-		Play.InGame(3, 0.1f);
+		Play.InGame(2, 0.1f);
 		var wind = Object.FindObjectsOfType<AudioSource>().Single(a => a.name == "bgWind");
 		Play.Press(KeyCode.Escape);
 		Assert.False(wind.isPlaying);
@@ -45,6 +45,8 @@ public class PopupTests
 		Assert.False(Shown("PopupPause(Clone)/Button_hero") || Shown("PopupPause(Clone)/Button_delete"));
 		Play.Click(UI + "PopupPause(Clone)/Button_resume");
 		Assert.True(wind.isPlaying);
+		// Room 2 has no room music, and its idle source is not started by the resume.
+		Assert.False(JalranoPoint.Instance._audioSource.isPlaying);
 		Assert.Equal((1f, JalranoPoint.PageState.MainPage), (Time.timeScale, JalranoPoint._currentState));
 
 		PopupPause.Show();
@@ -131,6 +133,15 @@ public class PopupTests
 		Assert.Equal(JalranoPoint.Instance._bgm1, JalranoPoint.Instance._audioSource.clip);
 		Play.Press(KeyCode.Escape);
 		Assert.Single(Object.FindObjectOfType<Canvas>().transform.Cast<Transform>(), t => t.name == "PopupPause(Clone)");
+
+		// In the second area the map is mirrored once, however often it is reopened.
+		Play.InGame(1002, 0.1f);
+		for (int i = 0; i < 2; i++)
+		{
+			Play.Click(UI + "game/Button_map");
+			Assert.True(GameObject.Find(M + "map").transform.localScale.x < 0);
+			Play.Click(M + "closeBtn");
+		}
 	}
 
 	[Fact]
