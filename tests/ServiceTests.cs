@@ -83,8 +83,13 @@ public class ServiceTests
 		Host.Frame();
 		Assert.NotNull(GameObject.Find(UI + "PopupPause(Clone)"));
 		Host.Pause(false);
+		// Back home, the menu's reloaded copy of the reporter does not report a second time.
+		Play.Click(UI + "PopupPause(Clone)/Button_home");
+		Host.Run(1);
+		Host.Pause(true);
+		Host.Pause(false);
 		Application.Quit();
-		Assert.Equal(new[] { "onPause", "onResume", "onKillProcess" }, Umeng.Analytics.events.Select(e => e.name).Where(n => n.StartsWith("on")));
+		Assert.Equal(new[] { "onPause", "onResume", "onPause", "onResume", "onKillProcess" }, Umeng.Analytics.events.Select(e => e.name).Where(n => n.StartsWith("on")));
 	}
 
 	[Fact]
