@@ -51,21 +51,21 @@ public class AutoDevice : MonoBehaviour
     private bool IsInRoom(bool isInLinkRoomActive)
     {
         int deviceRoomId = bindRoomInfo.roomId;
-        Room longActiveRoom = UserInfo.getIns().currentRoom;
-        if (deviceRoomId != longActiveRoom.m_info.roomId)
+        Room currentRoom = UserInfo.getIns().currentRoom;
+        if (deviceRoomId != currentRoom.m_info.roomId)
         {
             if (isInLinkRoomActive)
             {
                 // The device counts as present if its room id matches any of the eight linked room
                 // ids.
-                if (deviceRoomId != longActiveRoom.linkRoom1 &&
-                deviceRoomId != longActiveRoom.linkRoom2 &&
-                deviceRoomId != longActiveRoom.linkRoom3 &&
-                deviceRoomId != longActiveRoom.linkRoom4 &&
-                deviceRoomId != longActiveRoom.linkRoom5 &&
-                deviceRoomId != longActiveRoom.linkRoom6 &&
-                deviceRoomId != longActiveRoom.linkRoom7 &&
-                deviceRoomId != longActiveRoom.linkRoom8)
+                if (deviceRoomId != currentRoom.linkRoom1 &&
+                deviceRoomId != currentRoom.linkRoom2 &&
+                deviceRoomId != currentRoom.linkRoom3 &&
+                deviceRoomId != currentRoom.linkRoom4 &&
+                deviceRoomId != currentRoom.linkRoom5 &&
+                deviceRoomId != currentRoom.linkRoom6 &&
+                deviceRoomId != currentRoom.linkRoom7 &&
+                deviceRoomId != currentRoom.linkRoom8)
                     return false;
                 else
                     return true;

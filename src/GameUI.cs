@@ -70,8 +70,8 @@ public class GameUI : MonoBehaviour {
 		//如果加载的地图场景中有传送点对象
 
 		if (gameObject != null) {
-			JalranoPopupMap jalranoMapPoint = gameObject.GetComponent<JalranoPopupMap> ();
-			jalranoMapPoint.ShowMap ();
+			JalranoPopupMap jalranoPopupMap = gameObject.GetComponent<JalranoPopupMap> ();
+			jalranoPopupMap.ShowMap ();
 
 		}
 

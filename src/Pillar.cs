@@ -92,8 +92,8 @@ public class Pillar : AutoDevice
             speed = Mathf.Abs(speedUp);
             sign = 1;
             // The rising sound only plays if there is still room to rise.
-            float maxBodyMinh = maxHeight - spriteTop.bounds.size.y - spriteBottom.bounds.size.y;
-            if (speed > 0 && bodyHeight < maxBodyMinh) {
+            float maxBodyHeight = maxHeight - spriteTop.bounds.size.y - spriteBottom.bounds.size.y;
+            if (speed > 0 && bodyHeight < maxBodyHeight) {
                 AudioCtrl.Ins.PlayEffect(AudioVar.Ins.barrierPillar, AudioVar.Ins.barrierPillarVol);
             }
         }
@@ -119,11 +119,11 @@ public class Pillar : AutoDevice
             return;
 
         //身体高度
-        float maxBodyMinh = maxHeight - spriteTop.bounds.size.y - spriteBottom.bounds.size.y;
-        float minBodyMinh = minHeight - spriteTop.bounds.size.y - spriteBottom.bounds.size.y;
+        float maxBodyHeight = maxHeight - spriteTop.bounds.size.y - spriteBottom.bounds.size.y;
+        float minBodyHeight = minHeight - spriteTop.bounds.size.y - spriteBottom.bounds.size.y;
         // At the top, clamp and either rest restTimeUp seconds or turn straight down.
-        if (bodyHeight > maxBodyMinh && sign == 1) {
-            bodyHeight = maxBodyMinh;
+        if (bodyHeight > maxBodyHeight && sign == 1) {
+            bodyHeight = maxBodyHeight;
             if (restTimeUp > 0) {
                 speed = 0;
                 sign = 0;
@@ -140,8 +140,8 @@ public class Pillar : AutoDevice
         }
 
         // At the bottom, clamp and either rest or rise again, playing the rising sound.
-        if (bodyHeight < minBodyMinh && sign == -1) {
-            bodyHeight = minBodyMinh;
+        if (bodyHeight < minBodyHeight && sign == -1) {
+            bodyHeight = minBodyHeight;
             if (restTimeDown > 0) {
                 speed = 0;
                 sign = 0;
