@@ -15,8 +15,8 @@ public class CameraAdapt : MonoBehaviour
 
     void AdjustCamera()
     {
-        float screenWidth = (float)Screen.width;
-        float screenHeight = (float)Screen.height;
+        float screenWidth = Screen.width;
+        float screenHeight = Screen.height;
 
         Rect rect = new Rect();
 

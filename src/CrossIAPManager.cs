@@ -37,10 +37,8 @@ public class CrossIAPManager : IStoreListener
         string priceStr = string.Empty;
         if (controller != null)
         {
-            Product makerProduct = controller.products.WithID(productId);
-            string savePriceString = makerProduct.metadata.localizedPriceString;
-            decimal decimalSaveAmount = makerProduct.metadata.localizedPrice;
-            priceStr = savePriceString;
+            Product product = controller.products.WithID(productId);
+            priceStr = product.metadata.localizedPriceString;
         }
         return priceStr;
     }

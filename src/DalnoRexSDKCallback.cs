@@ -115,8 +115,7 @@ public class DalnoRexSDKCallback : MonoBehaviour {
         _initSuccess = true;
         _clickNeverAskAgain = false;
         // Records once, on the first successful init, that permission has been confirmed.
-        int tmp = PlayerPrefs.GetInt("ConfirmPermission", 0);
-        if (tmp == 0)
+        if (PlayerPrefs.GetInt("ConfirmPermission", 0) == 0)
         {
             PlayerPrefs.SetInt("ConfirmPermission", 1);
         }

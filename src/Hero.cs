@@ -468,8 +468,8 @@ public class Hero : MonoBehaviour
 
         // The box is narrow and tall around groundCheck. Ground uses a third of the collider width
         // and moving platforms use half. Example: width 0.6 gives 0.2 × 0.6 for ground.
-        onGround = (bool)Physics2D.OverlapBox(groundCheck.position, new Vector2(groundCheckDelta / 3, groundCheckDelta), 0, 1 << LayerMask.NameToLayer("Ground"));
-        onMovePlatform = (bool)Physics2D.OverlapBox(groundCheck.position, new Vector2(groundCheckDelta / 2, groundCheckDelta), 0, 1 << LayerMask.NameToLayer("PlatformMove"));
+        onGround = Physics2D.OverlapBox(groundCheck.position, new Vector2(groundCheckDelta / 3, groundCheckDelta), 0, 1 << LayerMask.NameToLayer("Ground"));
+        onMovePlatform = Physics2D.OverlapBox(groundCheck.position, new Vector2(groundCheckDelta / 2, groundCheckDelta), 0, 1 << LayerMask.NameToLayer("PlatformMove"));
         if (!onGround && !onMovePlatform)
         {
             // Clearing this lets OnCollisionStay2D try to land again on the next contact.

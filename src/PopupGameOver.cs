@@ -25,7 +25,6 @@ public class PopupGameOver : Popup
         callback = null;
     }
 
-    private static UnityEngine.Events.UnityAction eb;
     // Use this for initialization
     void Start()
     {

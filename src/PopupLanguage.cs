@@ -24,7 +24,6 @@ public class PopupLanguage : Popup
         popupObj = null;
         callback = null;
     }
-    private static EventTriggerListener.VoidDelegate eg;
     // Use this for initialization
     void Start()
     {

@@ -18,24 +18,21 @@ public class StartRoom : MonoBehaviour {
     // Use this for initialization
     void Start() {
         // A missing key reads as 0, which is GameStart on a new install.
-        int stateId = UnityEngine.PlayerPrefs.GetInt(Key_StartRoomState, 0);
-        state = (StartRoomState)stateId;
+        state = (StartRoomState)UnityEngine.PlayerPrefs.GetInt(Key_StartRoomState, 0);
         parentRoomInfo = gameObject.GetComponentInParent<Room>().m_info;
         hero = FindObjectOfType<Hero>();
         black = transform.Find("black");
         endPoint = transform.Find("endPoint");
         torch = transform.Find("torch").GetComponent<Torch>();
         Transform startPoint = transform.Find("startPoint");
-        BoxCollider2D necklace = torch.GetComponent<BoxCollider2D>();
+        BoxCollider2D torchCollider = torch.GetComponent<BoxCollider2D>();
         // Distance from the start point to the torch collider's left edge.
-        torchPosDelta = torch.transform.position.x - startPoint.position.x - (necklace.size.x / 2);
+        torchPosDelta = torch.transform.position.x - startPoint.position.x - (torchCollider.size.x / 2);
         Debug.Log("state:" + (int)state);
     }
 
     public static StartRoomState GetState() {
-        int stateId = UnityEngine.PlayerPrefs.GetInt(Key_StartRoomState, 0);
-        StartRoomState state = (StartRoomState)stateId;
-        return state;
+        return (StartRoomState)UnityEngine.PlayerPrefs.GetInt(Key_StartRoomState, 0);
     }
     public void SaveRoomState() {
         UnityEngine.PlayerPrefs.SetInt(Key_StartRoomState, (int)state);
