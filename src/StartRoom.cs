@@ -18,7 +18,7 @@ public class StartRoom : MonoBehaviour {
     // Use this for initialization
     void Start() {
         // A missing key reads as 0, which is GameStart on a new install.
-        state = (StartRoomState)UnityEngine.PlayerPrefs.GetInt(Key_StartRoomState, 0);
+        state = GetState();
         parentRoomInfo = gameObject.GetComponentInParent<Room>().m_info;
         hero = FindObjectOfType<Hero>();
         black = transform.Find("black");
